@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Data;
+
+using BusMapProject.BUS.DataAccess;
+
+namespace BusMapProject.BUS.BusinessLogic
+{
+    public class FindBusPathBL 
+    {
+        public static ArrayList arrPointList_CoorX = new ArrayList();
+        public static ArrayList arrPointList_CoorY = new ArrayList();
+        public static int iPointList_Index = 0;
+        public static DataTable dtbViewPointInResult;
+
+        //Load tất cả các điểm trên đường đi
+        public static void ViewBusPathByBusStopBL(ref string strMessageLog, string strBusStopID_Begin, string strBusStopID_End)
+        {
+            string strResultID = "";
+
+            DataTable dtbListResultByBuStop = ResultDA.ViewResultByBusStopDA(ref strMessageLog, strBusStopID_Begin, strBusStopID_End);
+            // This expects at least one plan row. Column 0 of the first row is the result ID.
+            strResultID = dtbListResultByBuStop.Rows[0][0].ToString();
+
+            dtbListResultByBuStop = BusRouteDA.ViewPointInResultDA(ref strMessageLog, strResultID);
+
+            arrPointList_CoorX.Clear();
+            arrPointList_CoorY.Clear();
+
+            DataTable dtbListStopFirst = BusStopDA.LoadBusStopDetailDA(ref strMessageLog, strBusStopID_Begin);
+ 
+            foreach (DataRow dtbPoint in dtbListResultByBuStop.Rows)
+            {
+                // The point coordinates are in columns 2 and 3.
+                arrPointList_CoorX.Add(dtbPoint[2].ToString());
+                arrPointList_CoorY.Add(dtbPoint[3].ToString());
+            }
+
+            DataTable dtbListStopLast = BusStopDA.LoadBusStopDetailDA(ref strMessageLog, strBusStopID_End);
+
+            // This equals the number of points added to both lists.
+            iPointList_Index = dtbListResultByBuStop.Rows.Count;
+        }
+    }
+}
