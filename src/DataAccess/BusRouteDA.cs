@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Data;
+using System.Configuration;
 
 using BusMapProject.BUS.DataTransferObject;
 
@@ -8,7 +9,7 @@ namespace BusMapProject.BUS.DataAccess
 {
     public class BusRouteDA
     {
-        private static string strConn = "Data Source=dbhost.example\\SQLEXPRESS;Initial Catalog=BUS_demo;Integrated Security=True";
+        private static string strConn = ConfigurationManager.ConnectionStrings["BUS_demo"].ConnectionString;
 
         //Tìm các điểm trung gian có trong phương án tốt nhất(đi bộ&xe máy)
         public static DataTable ViewPointInResultDA(ref string strMessageLog, string strResultID)

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Data;
+using System.Configuration;
 using BusMapProject.BUS.DataTransferObject;
 
 namespace BusMapProject.BUS.DataAccess
@@ -11,7 +12,7 @@ namespace BusMapProject.BUS.DataAccess
     /// </summary>
     public class ResultDA
     {
-        private static string strConn = "Data Source=dbhost.example\\SQLEXPRESS;Initial Catalog=BUS_demo;Integrated Security=True";
+        private static string strConn = ConfigurationManager.ConnectionStrings["BUS_demo"].ConnectionString;
 
        //Kiểm tra bán kính
         
