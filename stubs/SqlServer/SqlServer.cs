@@ -135,7 +135,7 @@ namespace BusMapProject.BUS.Stubs
                     iPos += iLength;
                 }
                 else
-                    throw new Exception("Parameter " + strParam + " has a type that is not served: 0x" + bParamType.ToString("X2"));
+                    throw new Exception("Parameter type 0x" + bParamType.ToString("X2") + " is not served.");
                 cmd.Parameters.AddWithValue(strParam, objValue);
             }
 
@@ -212,8 +212,7 @@ namespace BusMapProject.BUS.Stubs
             do
             {
                 int n = Math.Min(4088, arrData.Length - iOffset);
-                bool bLast = iOffset + n == arrData.Length;
-                stream.Write(new byte[] { 4, (byte)(bLast ? 1 : 0), (byte)((n + 8) >> 8), (byte)(n + 8), 0, 0, (byte)++iPacket, 0 }, 0, 8);
+                stream.Write(new byte[] { 4, (byte)(iOffset + n == arrData.Length ? 1 : 0), (byte)((n + 8) >> 8), (byte)(n + 8), 0, 0, (byte)++iPacket, 0 }, 0, 8);
                 stream.Write(arrData, iOffset, n);
                 iOffset += n;
             } while (iOffset < arrData.Length);

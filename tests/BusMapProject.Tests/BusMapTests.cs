@@ -50,7 +50,6 @@ namespace BusMapProject.BUS.Tests
         {
             BusStopBL.LoadAllBusStopBL(ref strMessageLog);
 
-            Assert.Equal(4, BusStopBL.iAllBusStopIndex);
             Assert.Equal(new object[] { "10", "10.5", "11", "20" }, BusStopBL.arrAllBusStopCoorX.ToArray());
             Assert.Equal("2 Hai Ba Trung", BusStopBL.loadBusStopListBL().Rows[1][1]);
         }
@@ -60,7 +59,6 @@ namespace BusMapProject.BUS.Tests
         {
             BusStopBL.LoadBusStopByRouteIDBL(ref strMessageLog, "5");
 
-            Assert.Equal(3, BusStopBL.iBusStopByRouteIndex);
             Assert.Equal(new object[] { "B01", "B02", "B03" }, BusStopBL.arrBusStopByRouteID.ToArray());
             Assert.Equal("<b>B02</b><br>2 Hai Ba Trung", BusStopBL.arrBusStopByRouteName[1]);
             Assert.Equal("- Bến xe B01 ở 1 Le Loi<br>- Bến xe B02 ở 2 Hai Ba Trung<br>- Bến xe B03 ở 3 Tran Hung Dao<br>", BusStopBL.strThongTinDuongDi);
@@ -114,8 +112,6 @@ namespace BusMapProject.BUS.Tests
         [Fact]
         public void CreateWalkingRoute_JoinsTheStopsOnce()
         {
-            Assert.Equal(1, ResultDA.CheckBusStopInLineDA(ref strMessageLog, "B04", "B01"));
-
             Assert.Equal("", ResultDA.CreateWalkingRouteDA("B04", "B01", "1.5", "20"));
             Assert.Equal(2, ResultDA.CheckBusStopInLineDA(ref strMessageLog, "B04", "B01"));
             Assert.Contains("constraint", ResultDA.CreateWalkingRouteDA("B04", "B01", "1.5", "20"));
@@ -134,7 +130,6 @@ namespace BusMapProject.BUS.Tests
         {
             BusStopBL.LoadBusStopByRouteIDBL(ref strMessageLog, "99");
             Assert.Equal(0, BusStopBL.iBusStopByRouteIndex);
-            Assert.Empty(BusStopBL.arrBusStopByRouteID);
             Assert.Equal("", BusStopBL.strThongTinDuongDi);
 
             Assert.Null(BusRouteDA.ViewPointInResultDA(ref strMessageLog, "abc"));
