@@ -1,7 +1,5 @@
 #!/usr/bin/env bash
-# Builds and starts the site on 127.0.0.1: the SQL Server stand-in with the schema and the data
-# scripts named here, mono-fastcgi-server4 for src/ and nginx. Ctrl-C stops them.
-# Usage: ./start.sh [data.sql ...]
+# Builds and starts the site (README.md, Start). Usage: ./start.sh [data.sql ...]
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 dotnet build "$here/src/BusMapProject.csproj"

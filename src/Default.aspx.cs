@@ -15,6 +15,8 @@ namespace BusMapProject.BUS
         {
             string strMessageLog = "";
             string strBegin = Request.QueryString["begin"], strEnd = Request.QueryString["end"];
+            //Nạp và đọc các danh sách dùng chung trong cùng một lượt
+            lock (typeof(BusStopBL))
             try
             {
                 if (!String.IsNullOrEmpty(Request.QueryString["route"]))

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Data;
+using System.Runtime.CompilerServices;
 
 using BusMapProject.BUS.DataAccess;
 
@@ -30,6 +31,7 @@ namespace BusMapProject.BUS.BusinessLogic
         private static DataTable dtbAllBusStop;
 
         //Lấy ra tất cả bến xe
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void LoadAllBusStopBL(ref string strMessageLog)
         {
             arrAllBusStopCoorX.Clear();
@@ -56,6 +58,7 @@ namespace BusMapProject.BUS.BusinessLogic
                 return dtbAllBusStop;
         }
 		//Lấy các bến xe thuộc tuyến có id
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void LoadBusStopByRouteIDBL(ref string strMessageLog, string strBusRouteID)
         {
             arrBusStopByRouteCoorX.Clear();
@@ -89,6 +92,7 @@ namespace BusMapProject.BUS.BusinessLogic
         }
 		
 		//Lấy các bến xe trên đường đi từ điểm dừng bắt đầu đến điểm dừng kết thúc
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void LoadBusStopByBusStopBegin_EndBL(ref string strMessageLog, string strBusStopBegin, string strBusStopEnd)
         {
             arrBusStopByRouteCoorX.Clear();
@@ -124,6 +128,7 @@ namespace BusMapProject.BUS.BusinessLogic
             iBusStopByRouteIndex = arrBusStopByRouteCoorX.Count;
         }
 		//Lấy ra 1 bến xe dựa vào tên của nó
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void ViewBusStopDetailByNameBL(ref string strMessageLog, string strAddress)
         {
             arrBusStopByRouteCoorX.Clear();

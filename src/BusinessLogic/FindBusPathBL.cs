@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Data;
+using System.Runtime.CompilerServices;
 
 using BusMapProject.BUS.DataAccess;
 
@@ -13,32 +14,37 @@ namespace BusMapProject.BUS.BusinessLogic
         public static DataTable dtbViewPointInResult;
 
         //Load tất cả các điểm trên đường đi
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void ViewBusPathByBusStopBL(ref string strMessageLog, string strBusStopID_Begin, string strBusStopID_End)
         {
             string strResultID = "";
 
             DataTable dtbListResultByBuStop = ResultDA.ViewResultByBusStopDA(ref strMessageLog, strBusStopID_Begin, strBusStopID_End);
-            // This expects at least one plan row. Column 0 of the first row is the result ID.
-            strResultID = dtbListResultByBuStop.Rows[0][0].ToString();
+            // Column 0 of the first plan row is the result ID. With no plan, no point is loaded.
+            if (dtbListResultByBuStop != null && dtbListResultByBuStop.Rows.Count > 0)
+            {
+                strResultID = dtbListResultByBuStop.Rows[0][0].ToString();
 
-            dtbListResultByBuStop = BusRouteDA.ViewPointInResultDA(ref strMessageLog, strResultID);
+                dtbListResultByBuStop = BusRouteDA.ViewPointInResultDA(ref strMessageLog, strResultID);
+            }
 
             arrPointList_CoorX.Clear();
             arrPointList_CoorY.Clear();
 
             DataTable dtbListStopFirst = BusStopDA.LoadBusStopDetailDA(ref strMessageLog, strBusStopID_Begin);
  
-            foreach (DataRow dtbPoint in dtbListResultByBuStop.Rows)
-            {
-                // The point coordinates are in columns 2 and 3.
-                arrPointList_CoorX.Add(dtbPoint[2].ToString());
-                arrPointList_CoorY.Add(dtbPoint[3].ToString());
-            }
+            if (dtbListResultByBuStop != null)
+                foreach (DataRow dtbPoint in dtbListResultByBuStop.Rows)
+                {
+                    // The point coordinates are in columns 2 and 3.
+                    arrPointList_CoorX.Add(dtbPoint[2].ToString());
+                    arrPointList_CoorY.Add(dtbPoint[3].ToString());
+                }
 
             DataTable dtbListStopLast = BusStopDA.LoadBusStopDetailDA(ref strMessageLog, strBusStopID_End);
 
             // This equals the number of points added to both lists.
-            iPointList_Index = dtbListResultByBuStop.Rows.Count;
+            iPointList_Index = arrPointList_CoorX.Count;
         }
     }
 }

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using BusMapProject.BUS.BusinessLogic;
 using BusMapProject.BUS.DataAccess;
 using BusMapProject.BUS.DataTransferObject;
@@ -62,6 +63,9 @@ namespace BusMapProject.BUS.Tests
             Assert.Equal(new object[] { "B01", "B02", "B03" }, BusStopBL.arrBusStopByRouteID.ToArray());
             Assert.Equal("<b>B02</b><br>2 Hai Ba Trung", BusStopBL.arrBusStopByRouteName[1]);
             Assert.Equal("- Bến xe B01 ở 1 Le Loi<br>- Bến xe B02 ở 2 Hai Ba Trung<br>- Bến xe B03 ở 3 Tran Hung Dao<br>", BusStopBL.strThongTinDuongDi);
+
+            Parallel.Invoke(() => BusStopBL.LoadBusStopByRouteIDBL(ref strMessageLog, "5"), () => BusStopBL.LoadBusStopByRouteIDBL(ref strMessageLog, "8"));
+            Assert.Contains(BusStopBL.arrBusStopByRouteID.Count, new[] { 2, 3 });
         }
 
         [Fact]
@@ -90,6 +94,9 @@ namespace BusMapProject.BUS.Tests
 
             Assert.Equal(4, FindBusPathBL.iPointList_Index);
             Assert.Equal(new object[] { "10", "11", "15", "20" }, FindBusPathBL.arrPointList_CoorX.ToArray());
+
+            FindBusPathBL.ViewBusPathByBusStopBL(ref strMessageLog, "B04", "B01");
+            Assert.Equal(0, FindBusPathBL.iPointList_Index);
         }
 
         [Fact]
