@@ -31,17 +31,17 @@ namespace BusMapProject.BUS.BusinessLogic
             arrPointList_CoorX.Clear();
             arrPointList_CoorY.Clear();
 
-            DataTable dtbListStopFirst = BusStopDA.LoadBusStopDetailDA(ref strMessageLog, strBusStopID_Begin);
+            BusStopDA.LoadBusStopDetailDA(ref strMessageLog, strBusStopID_Begin);
  
             if (dtbListResultByBuStop != null)
-                foreach (DataRow dtbPoint in dtbListResultByBuStop.Rows)
+                foreach (DataRow dtrPoint in dtbListResultByBuStop.Rows)
                 {
                     // The point coordinates are in columns 2 and 3.
-                    arrPointList_CoorX.Add(dtbPoint[2].ToString());
-                    arrPointList_CoorY.Add(dtbPoint[3].ToString());
+                    arrPointList_CoorX.Add(dtrPoint[2].ToString());
+                    arrPointList_CoorY.Add(dtrPoint[3].ToString());
                 }
 
-            DataTable dtbListStopLast = BusStopDA.LoadBusStopDetailDA(ref strMessageLog, strBusStopID_End);
+            BusStopDA.LoadBusStopDetailDA(ref strMessageLog, strBusStopID_End);
 
             // This equals the number of points added to both lists.
             iPointList_Index = arrPointList_CoorX.Count;
